@@ -452,6 +452,7 @@ public class AppEventHandler : MonoBehaviour, MobusiMediationDelegate {
 				AlleTro.Bridge.UnlockAchievement(Achievements[i]);
 			}
 		}
+		if(!achievementsLoaded) InitAchievements();
 	}
 	
 	public void OnScoreLoaded(bool resultIsSucceeded, int loadedScore) {

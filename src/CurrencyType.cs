@@ -1,0 +1,8 @@
+namespace Purchases
+{
+	public enum CurrencyType
+	{
+		Coins,
+		RealMoney
+	}
+}
