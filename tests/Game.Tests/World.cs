@@ -15,7 +15,7 @@ public static class World
 	public static void Reset()
 	{
 		Engine.Reset();
-		PlayerPrefs.DeleteAll();
+		PlayerPrefs.Load(null);
 		AlleTro.Bridge.Reset(true);
 		Restart(null);
 	}
