@@ -82,6 +82,7 @@ public class StoreTests
 		Assert.Equal(products.Length, World.Log.ToString().Split("Sound: BuyClick").Length - 1);
 		Assert.True(ShopCharacter.instance.car == 3 && ShopCharacter.instance.skin == 4 && Shop.Vehicles[3].IsUnlocked && Shop.Characters[4].IsUnlocked);
 		Assert.True(GameData.IsPackUnlocked("Cars") && Shop.Vehicles[2].IsUnlocked);
+		Assert.Equal(AppEventHandler.PackStarterId, GUIController.instance.banner);
 		Assert.Equal(15000, GameData.LoadCoins());
 		Assert.Equal(20, GameData.LoadBucks());
 		Assert.True(GameData.LoadCoinsx2() && GameController.instace.noAds && GameData.LoadNoAds());
