@@ -7,11 +7,6 @@ public class AppTests
 {
 	private const string PromotionShown = "Mobusi SDK: show ad type 1 at main-menu";
 
-	private static int Count(string text)
-	{
-		return World.Log.ToString().Split(text).Length - 1;
-	}
-
 	[Theory]
 	[InlineData(5000, false, 1)]
 	[InlineData(0, false, 0)]
@@ -32,7 +27,7 @@ public class AppTests
 		Assert.Equal("session", Bridge.Analytics[0]);
 		Assert.True(Bridge.Notifications.Count == 0 && Bridge.Badge == 0);
 		World.Seconds(9);
-		Assert.Equal(shown, Count(PromotionShown));
+		Assert.Equal(shown, World.Count(PromotionShown));
 	}
 
 	[Fact]
@@ -42,14 +37,14 @@ public class AppTests
 		World.Seconds(30);
 		AppEventHandler.ResetAdvertisingTimer();
 		World.Seconds(20);
-		Assert.Equal(0, Count("fetcheando de nuevo"));
+		Assert.Equal(0, World.Count("fetcheando de nuevo"));
 		World.Seconds(12);
-		Assert.Equal(1, Count("fetcheando de nuevo"));
+		Assert.Equal(1, World.Count("fetcheando de nuevo"));
 		World.Seconds(30);
-		Assert.Equal(2, Count(PromotionShown));
+		Assert.Equal(2, World.Count(PromotionShown));
 		GameAttribute.gameAttribute.isPlaying = true;
 		World.Seconds(70);
-		Assert.Equal(2, Count(PromotionShown));
+		Assert.Equal(2, World.Count(PromotionShown));
 	}
 
 	[Fact]
@@ -127,7 +122,7 @@ public class AppTests
 		MobusiMediation.ShowVideoRewardedWithZone("shop");
 		Engine.Frame();
 		Assert.Equal(350, GameData.LoadCoins());
-		Assert.Equal(1, Count("Sound: BuyClick"));
+		Assert.Equal(1, World.Count("Sound: BuyClick"));
 	}
 
 	[Fact]

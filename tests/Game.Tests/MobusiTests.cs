@@ -82,6 +82,6 @@ public class MobusiTests
 		MobusiMediation.ShowInterstitialWithZone("main-menu");
 		MobusiMediation.FetchVideoAd();
 		Assert.False(MobusiMediation.isRewardedVideoReady());
-		Assert.Equal(3, World.Log.ToString().Split("You must call InitWithAppId first").Length - 1);
+		Assert.Equal(3, World.Count("You must call InitWithAppId first"));
 	}
 }

@@ -79,7 +79,7 @@ public class StoreTests
 		}).ToArray();
 		Assert.Equal(new[] { false, false, false, false, true, true, false, false }, stillBuying);
 		Assert.Equal(products.Length, finished);
-		Assert.Equal(products.Length, World.Log.ToString().Split("Sound: BuyClick").Length - 1);
+		Assert.Equal(products.Length, World.Count("Sound: BuyClick"));
 		Assert.True(ShopCharacter.instance.car == 3 && ShopCharacter.instance.skin == 4 && Shop.Vehicles[3].IsUnlocked && Shop.Characters[4].IsUnlocked);
 		Assert.True(GameData.IsPackUnlocked("Cars") && Shop.Vehicles[2].IsUnlocked);
 		Assert.Equal(AppEventHandler.PackStarterId, GUIController.instance.banner);

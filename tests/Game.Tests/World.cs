@@ -14,7 +14,6 @@ public static class World
 
 	public static void Reset()
 	{
-		Engine.Reset();
 		PlayerPrefs.Load(null);
 		AlleTro.Bridge.Reset(true);
 		Restart(null);
@@ -61,6 +60,11 @@ public static class World
 	public static void Seconds(float seconds)
 	{
 		Engine.Frames((int)(seconds * 30));
+	}
+
+	public static int Count(string text)
+	{
+		return Log.ToString().Split(text).Length - 1;
 	}
 
 	public static string Text(string term)
