@@ -82,6 +82,13 @@ public class MobusiTests
 		MobusiMediation.ShowInterstitialWithZone("main-menu");
 		MobusiMediation.FetchVideoAd();
 		Assert.False(MobusiMediation.isRewardedVideoReady());
-		Assert.Equal(3, World.Count("You must call InitWithAppId first"));
+		MobusiMediation.InitTest("app-2");
+		MobusiMediation.HideBanner();
+		MobusiMediation.ShowBannerWithZone("top");
+		Assert.Equal(6, World.Count("You must call InitWithAppId first"));
+		MobusiMediation.InitWithAppId("app-1", heard);
+		MobusiMediation.ShowBannerWithZone("top");
+		Engine.Frame();
+		Assert.Contains("Mobusi SDK: show ad type 0 at top", World.Log.ToString());
 	}
 }
