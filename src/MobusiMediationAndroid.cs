@@ -91,7 +91,7 @@ public class MobusiMediationAndroid:MobusiMediationObject
     {
         activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         { 
-            gate.CallStatic("fetch", new object[] {activity,0});
+            gate.CallStatic("fetch", new object[] {activity,(int)MobusiMediation.AdTypes.BANNER});
         }));
     }
 
@@ -99,7 +99,7 @@ public class MobusiMediationAndroid:MobusiMediationObject
     {
         activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            gate.CallStatic("fetch", new object[] {activity,1});
+            gate.CallStatic("fetch", new object[] {activity,(int)MobusiMediation.AdTypes.INTERSTITIAL});
         }));
     }
 
@@ -107,7 +107,7 @@ public class MobusiMediationAndroid:MobusiMediationObject
     {
         activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            gate.CallStatic("fetch", new object[] {activity,2});
+            gate.CallStatic("fetch", new object[] {activity,(int)MobusiMediation.AdTypes.VIDEOINTERSTITIAL});
         }));
     }
 
@@ -115,28 +115,28 @@ public class MobusiMediationAndroid:MobusiMediationObject
     {
         activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         { 
-            gate.CallStatic("fetch", new object[] {activity,3});
+            gate.CallStatic("fetch", new object[] {activity,(int)MobusiMediation.AdTypes.VIDEOREWARDED});
         }));
     }
 
     public bool IsBannerReady()
     {
-        return gate.CallStatic<bool>("isAdTypeLoaded", new object[] {0});
+        return gate.CallStatic<bool>("isAdTypeLoaded", new object[] {(int)MobusiMediation.AdTypes.BANNER});
     }
 
     public bool IsInterstitialReady()
     {
-        return gate.CallStatic<bool>("isAdTypeLoaded", new object[] {1});
+        return gate.CallStatic<bool>("isAdTypeLoaded", new object[] {(int)MobusiMediation.AdTypes.INTERSTITIAL});
     }
 
     public bool IsVideoReady()
     {
-        return gate.CallStatic<bool>("isAdTypeLoaded", new object[] {2});
+        return gate.CallStatic<bool>("isAdTypeLoaded", new object[] {(int)MobusiMediation.AdTypes.VIDEOINTERSTITIAL});
     }
 
     public bool IsRewardedVideoReady()
     {
-        return gate.CallStatic<bool>("isAdTypeLoaded", new object[] {3});
+        return gate.CallStatic<bool>("isAdTypeLoaded", new object[] {(int)MobusiMediation.AdTypes.VIDEOREWARDED});
     }
 
     private class MobusiMediationListener : AndroidJavaProxy
