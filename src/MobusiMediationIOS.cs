@@ -8,16 +8,16 @@ public class MobusiMediationIOS: MobusiMediationObject
     private static extern void initMediatioWithAppId(string appId);
  
     [DllImport("__Internal")]
-    private static extern void showBanner(string appId);
+    private static extern void showBanner(string zoneId);
 
     [DllImport("__Internal")]
-    private static extern void showInterstitial(string appId);
+    private static extern void showInterstitial(string zoneId);
 
     [DllImport("__Internal")]
-    private static extern void showVideoInterstitial(string appId);
+    private static extern void showVideoInterstitial(string zoneId);
 
     [DllImport("__Internal")]
-    private static extern void showVideoRewarded(string appId);
+    private static extern void showVideoRewarded(string zoneId);
 
     [DllImport("__Internal")]
     private static extern void fetchBanner();
