@@ -720,7 +720,7 @@ public class AppEventHandler : MonoBehaviour, MobusiMediationDelegate {
 		}
 		else
 		{
-			Dialog dialog = Dialog.Create(Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_42"),
+			Dialog.Create(Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_42"),
 				Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_43"));
 		}
 	}
@@ -909,8 +909,8 @@ public class AppEventHandler : MonoBehaviour, MobusiMediationDelegate {
 		Debug.Log("MOBUSIMEDIATION-->" + zoneId + " OnError " + description + "Ad Type " + type);
 		
 		if(type == MobusiMediation.AdTypes.VIDEOREWARDED){
-			Dialog dialog = Dialog.Create(Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_27"),
-				                              Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_28"));
+			Dialog.Create(Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_27"),
+				              Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_28"));
 		}
 
 	}
@@ -991,7 +991,7 @@ public class AppEventHandler : MonoBehaviour, MobusiMediationDelegate {
 		if(state.Equals("show")) {
 		} 
 		else if(state.Equals("failed")) {
-			Dialog dialog = Dialog.Create(Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_27"),
+			Dialog.Create(Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_27"),
 				Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_28"));
 		} 
 		else if(state.Equals("incentivized_result_complete")) {
