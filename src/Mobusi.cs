@@ -160,8 +160,8 @@ public class MobusiMediation
         if (sharedInstance == null)
         {
             sharedInstance = new MobusiMediation();
+            sharedInstance.InitMobusiWithAppId(appId, delegateObject);
         }
-        sharedInstance.InitMobusiWithAppId(appId, delegateObject);
     }
 
     /// <summary>
@@ -170,7 +170,7 @@ public class MobusiMediation
     /// <param name="extra">String with the test zone</param>
     public static void ShowBannerWithZone(string extra)
     {
-        if (sharedInstance == null || sharedInstance.mobusi == null)
+        if (sharedInstance == null)
         {
             UnityEngine.Debug.LogError("You must call InitWithAppId first");
         }
@@ -186,7 +186,7 @@ public class MobusiMediation
     /// <param name="extra">String with the test zone</param>
     public static void ShowInterstitialWithZone(string extra)
     {
-        if (sharedInstance == null || sharedInstance.mobusi == null)
+        if (sharedInstance == null)
         {
             UnityEngine.Debug.LogError("You must call InitWithAppId first");
         }
@@ -202,7 +202,7 @@ public class MobusiMediation
     /// <param name="extra">String with the test zone</param>
     public static void ShowVideoInterstitialWithZone(string extra)
     {
-        if (sharedInstance == null || sharedInstance.mobusi == null)
+        if (sharedInstance == null)
         {
             UnityEngine.Debug.LogError("You must call InitWithAppId first");
         }
@@ -218,7 +218,7 @@ public class MobusiMediation
     /// <param name="extra">String with the test zone</param>
     public static void ShowVideoRewardedWithZone(string extra)
     {
-        if (sharedInstance == null || sharedInstance.mobusi == null)
+        if (sharedInstance == null)
         {
             UnityEngine.Debug.LogError("You must call InitWithAppId first");
         }
@@ -233,7 +233,7 @@ public class MobusiMediation
     /// </summary>
     public static void FetchBannerAd()
     {
-        if (sharedInstance == null || sharedInstance.mobusi == null)
+        if (sharedInstance == null)
         {
             UnityEngine.Debug.LogError("You must call InitWithAppId first");
         }
@@ -248,7 +248,7 @@ public class MobusiMediation
     /// </summary>
     public static void FetchInterstitialAd()
     {
-        if (sharedInstance == null || sharedInstance.mobusi == null)
+        if (sharedInstance == null)
         {
             UnityEngine.Debug.LogError("You must call InitWithAppId first");
         }
@@ -263,7 +263,7 @@ public class MobusiMediation
     /// </summary>
     public static void FetchVideoAd()
     {
-        if (sharedInstance == null || sharedInstance.mobusi == null)
+        if (sharedInstance == null)
         {
             UnityEngine.Debug.LogError("You must call InitWithAppId first");
         }
@@ -278,7 +278,7 @@ public class MobusiMediation
     /// </summary>
     public static void FetchRewardedVideoAd()
     {
-        if (sharedInstance == null || sharedInstance.mobusi == null)
+        if (sharedInstance == null)
         {
             UnityEngine.Debug.LogError("You must call InitWithAppId first");
         }
@@ -294,7 +294,7 @@ public class MobusiMediation
     /// <returns>Boolean</returns>
     public static bool isBannerReady()
     {
-        if (sharedInstance == null || sharedInstance.mobusi == null)
+        if (sharedInstance == null)
         {
             UnityEngine.Debug.LogError("You must call InitWithAppId first");
             return false;
@@ -308,7 +308,7 @@ public class MobusiMediation
     /// <returns>Boolean</returns>
     public static bool isInterstitialReady()
     {
-        if (sharedInstance == null || sharedInstance.mobusi == null)
+        if (sharedInstance == null)
         {
             UnityEngine.Debug.LogError("You must call InitWithAppId first");
             return false;
@@ -322,7 +322,7 @@ public class MobusiMediation
     /// <returns>Boolean</returns>
     public static bool isVideoReady()
     {
-        if (sharedInstance == null || sharedInstance.mobusi == null)
+        if (sharedInstance == null)
         {
             UnityEngine.Debug.LogError("You must call InitWithAppId first");
             return false;
@@ -336,7 +336,7 @@ public class MobusiMediation
     /// <returns>Boolean</returns>
     public static bool isRewardedVideoReady()
     {
-        if (sharedInstance == null || sharedInstance.mobusi == null)
+        if (sharedInstance == null)
         {
             UnityEngine.Debug.LogError("You must call InitWithAppId first");
             return false;
@@ -350,7 +350,7 @@ public class MobusiMediation
     /// <param name="status">Boolean of the state. True == logging On. False == logging Off</param>
     public static void SetLogging(bool status)
     {
-        if (sharedInstance == null || sharedInstance.mobusi == null)
+        if (sharedInstance == null)
         {
             UnityEngine.Debug.LogError("You must call InitWithAppId first");
         }
@@ -361,15 +361,11 @@ public class MobusiMediation
     }
 
     /// <summary>
-    /// Init Object if the library has not been Initialized and make a test with the given appId once InitWithAppId has run
+    /// Make a test with the given appId once InitWithAppId has run
     /// </summary>
     public static void InitTest(string appId)
     {
         if (sharedInstance == null)
-        {
-            sharedInstance = new MobusiMediation();
-        }
-        if (sharedInstance.mobusi == null)
         {
             UnityEngine.Debug.LogError("You must call InitWithAppId first");
         }
@@ -380,16 +376,12 @@ public class MobusiMediation
     }
 
     /// <summary>
-    /// Init Object if the library has not been Initialized and hide the banner once InitWithAppId has run
+    /// Hide the banner once InitWithAppId has run
     /// </summary>
     public static void HideBanner()
     {
-        if (sharedInstance == null)
-        {
-            sharedInstance = new MobusiMediation();
-        }
         bannerSize = Vector2.zero;
-        if (sharedInstance.mobusi == null)
+        if (sharedInstance == null)
         {
             UnityEngine.Debug.LogError("You must call InitWithAppId first");
         }
